@@ -38,8 +38,8 @@ namespace ReportDesigner.CRI
 
         public void DrawDesignerImage(Bitmap bm, StyleInfo si)
         {
-            // A fixed 12-digit sample drawn in the designer before any Code is bound.
-            DrawImage(bm, "123456789012", si);
+            // A fixed 8-digit UPC-E sample drawn in the designer before any Code is bound.
+            DrawImage(bm, "01234565", si);
         }
 
         internal void DrawImage(Bitmap bm, string upcode, StyleInfo si)

@@ -38,8 +38,8 @@ namespace ReportDesigner.CRI
 
         public void DrawDesignerImage(Bitmap bm, StyleInfo si)
         {
-            // A fixed 12-digit sample, shown in the designer before any Code is bound.
-            DrawImage(bm, "123456789012", si);
+            // A fixed 2-digit sample, shown in the designer before any Code is bound.
+            DrawImage(bm, "12", si);
         }
 
         internal void DrawImage(Bitmap bm, string upcode, StyleInfo si)
