@@ -75,7 +75,7 @@ namespace ReportDesigner.Utils
                 }
                 if (showLabel)
                 {
-                    StringFormat format = new StringFormat { Alignment = StringAlignment.Center };
+                    StringFormat format = new StringFormat(StringFormatFlags.NoWrap) { Alignment = StringAlignment.Center };
                     g.DrawString(label, font, brush, new RectangleF(0, barHeight, bm.Width, bm.Height - barHeight), format);
                 }
             }
