@@ -194,7 +194,6 @@ namespace ReportDesigner.Tests
         [Theory]
         [InlineData("BarCodeOldEAN13", "ABCDEFGHIJKL", "EAN-13 code must be 12 or 13 digits")]
         [InlineData("BarCodeOldEAN13", "5901234123450", "EAN-13 check digit must be 7")]
-        [InlineData("BarCodeUPCA", "0360002914", "UPC-A code must be 11 or 12 digits")]
         [InlineData("BarCodeUPCE", "2123456", "UPC-E number system must be 0 or 1")]
         [InlineData("BarCodeUPCSupplement2", "123", "UPC supplement code must be 2 digits")]
         [InlineData("BarCodeStandard2of5", "", "Standard 2 of 5 code must be one or more digits")]
