@@ -54,7 +54,7 @@ namespace ReportDesigner.CRI
             try
             {
                 code = parameters["Code"];
-                _ManufacturerCode = code.ToString();
+                _ManufacturerCode = Convert.ToString(code);
             }
             catch (KeyNotFoundException)
             {
