@@ -21,7 +21,7 @@ namespace ReportDesigner.CRI
         /// </summary>
         static public readonly float OptimalHeight = 25.91f;
         static public readonly float OptimalWidth = 37.29f;
-        string _ManufacturerCode;
+        string _Code;
 
         public bool ShowLabel { get; set; }
         #region ICustomReportItem Members
@@ -33,7 +33,7 @@ namespace ReportDesigner.CRI
 
         public void DrawImage(Bitmap bm, StyleInfo si)
         {
-            string code = _ManufacturerCode;
+            string code = _Code;
             DrawImage(bm, code, si);
         }
 
@@ -44,9 +44,9 @@ namespace ReportDesigner.CRI
             DrawImage(bm, "123456789012", si);
         }
 
-        internal void DrawImage(Bitmap bm, string upcode, StyleInfo si)
+        internal void DrawImage(Bitmap bm, string code, StyleInfo si)
         {
-            BarcodeHelper.DrawBarCode(bm, upcode, si, CodeType.MSI_2Mod10, ShowLabel);
+            BarcodeHelper.DrawBarCode(bm, code, si, CodeType.MSI_2Mod10, ShowLabel);
         }
 
         public void SetProperties(IDictionary<string, object> parameters)
@@ -55,7 +55,7 @@ namespace ReportDesigner.CRI
             try
             {
                 code = parameters["Code"];
-                _ManufacturerCode = Convert.ToString(code);
+                _Code = Convert.ToString(code);
             }
             catch (KeyNotFoundException)
             {

@@ -14,7 +14,7 @@ namespace ReportDesigner.CRI
     {
         static public readonly float OptimalHeight = 25.91f;
         static public readonly float OptimalWidth = 37.29f;
-        string _ManufacturerCode;
+        string _Code;
         /// <summary>
         /// Private here, unlike the other barcode items, so it is set only through SetProperties.
         /// </summary>
@@ -29,8 +29,8 @@ namespace ReportDesigner.CRI
 
         public void DrawImage(Bitmap bm, StyleInfo si)
         {
-            // _ManufacturerCode stays null until SetProperties has run.
-            string code = _ManufacturerCode;
+            // _Code stays null until SetProperties has run.
+            string code = _Code;
             DrawImage(bm, code, si);
         }
 
@@ -40,9 +40,9 @@ namespace ReportDesigner.CRI
             DrawImage(bm, "123456789012", si);
         }
 
-        internal void DrawImage(Bitmap bm, string upcode, StyleInfo si)
+        internal void DrawImage(Bitmap bm, string code, StyleInfo si)
         {
-            BarcodeHelper.DrawBarCode(bm, upcode, si, CodeType.EAN13, ShowLabel);
+            BarcodeHelper.DrawBarCode(bm, code, si, CodeType.EAN13, ShowLabel);
         }
 
         public void SetProperties(IDictionary<string, object> parameters)
@@ -51,7 +51,7 @@ namespace ReportDesigner.CRI
             try
             {
                 code = parameters["Code"];
-                _ManufacturerCode = Convert.ToString(code);
+                _Code = Convert.ToString(code);
             }
             catch (KeyNotFoundException)
             {

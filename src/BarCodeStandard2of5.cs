@@ -19,7 +19,7 @@ namespace ReportDesigner.CRI
         /// </summary>
         static public readonly float OptimalHeight = 25.91f;
         static public readonly float OptimalWidth = 37.29f;
-        string _ManufacturerCode;
+        string _Code;
 
         public bool ShowLabel { get; set; }
 
@@ -32,8 +32,8 @@ namespace ReportDesigner.CRI
 
         public void DrawImage(Bitmap bm, StyleInfo si)
         {
-            // _ManufacturerCode is null until SetProperties runs.
-            string code = _ManufacturerCode;
+            // _Code is null until SetProperties runs.
+            string code = _Code;
             DrawImage(bm, code, si);
         }
 
@@ -43,9 +43,9 @@ namespace ReportDesigner.CRI
             DrawImage(bm, "123456789012", si);
         }
 
-        internal void DrawImage(Bitmap bm, string upcode, StyleInfo si)
+        internal void DrawImage(Bitmap bm, string code, StyleInfo si)
         {
-            BarcodeHelper.DrawBarCode(bm, upcode, si, CodeType.Standard2of5, ShowLabel);
+            BarcodeHelper.DrawBarCode(bm, code, si, CodeType.Standard2of5, ShowLabel);
         }
 
         public void SetProperties(IDictionary<string, object> parameters)
@@ -54,7 +54,7 @@ namespace ReportDesigner.CRI
             try
             {
                 code = parameters["Code"];
-                _ManufacturerCode = Convert.ToString(code);
+                _Code = Convert.ToString(code);
             }
             catch (KeyNotFoundException)
             {

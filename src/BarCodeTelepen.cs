@@ -19,7 +19,7 @@ namespace ReportDesigner.CRI
         /// </summary>
         static public readonly float OptimalHeight = 25.91f;
         static public readonly float OptimalWidth = 37.29f;
-        string _ManufacturerCode;
+        string _Code;
 
         public bool ShowLabel { get; set; }
 
@@ -32,7 +32,7 @@ namespace ReportDesigner.CRI
 
         public void DrawImage(Bitmap bm, StyleInfo si)
         {
-            string code = _ManufacturerCode;
+            string code = _Code;
             DrawImage(bm, code, si);
         }
 
@@ -42,9 +42,9 @@ namespace ReportDesigner.CRI
             DrawImage(bm, "123456789012", si);
         }
 
-        internal void DrawImage(Bitmap bm, string upcode, StyleInfo si)
+        internal void DrawImage(Bitmap bm, string code, StyleInfo si)
         {
-            BarcodeHelper.DrawBarCode(bm, upcode, si, CodeType.TELEPEN, ShowLabel);
+            BarcodeHelper.DrawBarCode(bm, code, si, CodeType.TELEPEN, ShowLabel);
         }
 
         public void SetProperties(IDictionary<string, object> parameters)
@@ -53,7 +53,7 @@ namespace ReportDesigner.CRI
             try
             {
                 code = parameters["Code"];
-                _ManufacturerCode = Convert.ToString(code);
+                _Code = Convert.ToString(code);
             }
             catch (KeyNotFoundException)
             {
