@@ -32,8 +32,7 @@ namespace ReportDesigner.CRI
 
         public void DrawImage(Bitmap bm, StyleInfo si)
         {
-            string code = _Code;
-            DrawImage(bm, code, si);
+            DrawImage(bm, _Code, si);
         }
 
         public void DrawDesignerImage(Bitmap bm, StyleInfo si)
@@ -49,11 +48,10 @@ namespace ReportDesigner.CRI
 
         public void SetProperties(IDictionary<string, object> parameters)
         {
-            object code, label;
+            object label;
             try
             {
-                code = parameters["Code"];
-                _Code = Convert.ToString(code);
+                _Code = Convert.ToString(parameters["Code"]);
             }
             catch (KeyNotFoundException)
             {
