@@ -39,13 +39,13 @@ namespace ReportDesigner.CRI
         /// <summary>
         /// Sets the field without writing back; used while reading the node.
         /// </summary>
-        internal void SetCode(string ns)
+        internal void SetCode(string code)
         {
-            _Code = ns;
+            _Code = code;
         }
-        internal void SetLabelShow(string mc)
+        internal void SetLabelShow(string label)
         {
-            Label = mc;
+            Label = label;
         }
     }
 }
