@@ -10,7 +10,7 @@ using ReportDesigner.Utils;
 namespace ReportDesigner.CRI
 {
 	// 2009/01/27	修改vbs的bsEAN13
-    internal class BarCodeOldEAN13 : ReportDesigner.RdlEngine.ICustomReportItem
+    internal class BarCodeOldEAN13 : ICustomReportItem
     {
         static public readonly float OptimalHeight = 25.91f;
         static public readonly float OptimalWidth = 37.29f;

@@ -11,7 +11,7 @@ namespace ReportDesigner.CRI
 	/// <summary>
 	/// 2009/01/28	修改vbs的bsIndustrial25
 	/// </summary>
-    internal class BarCodeStandard2of5 : ReportDesigner.RdlEngine.ICustomReportItem
+    internal class BarCodeStandard2of5 : ICustomReportItem
     {
         /// <summary>
         /// Size given to CreateCustomReportItemXml for a new item; identical across the barcode

@@ -11,7 +11,7 @@ namespace ReportDesigner.CRI
 	/// <summary>
 	/// 2009/01/28	修改vbs的bsUPCA
 	/// </summary>
-    internal class BarCodeUPCA : ReportDesigner.RdlEngine.ICustomReportItem
+    internal class BarCodeUPCA : ICustomReportItem
     {
         /// <summary>
         /// Size passed to CreateCustomReportItemXml for a new item; shared by all the barcode items

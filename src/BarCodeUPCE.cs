@@ -11,7 +11,7 @@ namespace ReportDesigner.CRI
 	/// <summary>
 	/// 2009/01/28	修改vbs的bsUPCE
 	/// </summary>
-    internal class BarCodeUPCE : ReportDesigner.RdlEngine.ICustomReportItem
+    internal class BarCodeUPCE : ICustomReportItem
     {
         /// <summary>
         /// Size handed to CreateCustomReportItemXml for a new item; every barcode item shares this

@@ -11,7 +11,7 @@ namespace ReportDesigner.CRI
     /// <summary>
     /// 2009/01/28	修改vbs的bsUPCSupplemental2
     /// </summary>
-    internal class BarCodeUPCSupplement2 : ReportDesigner.RdlEngine.ICustomReportItem
+    internal class BarCodeUPCSupplement2 : ICustomReportItem
     {
         /// <summary>
         /// Size passed to CreateCustomReportItemXml for a new item; the same pair as the other
